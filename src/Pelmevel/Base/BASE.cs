@@ -43,15 +43,19 @@ namespace Pelmevel.Base
                     ext.Add(externalFuse);
             }
             /// <summary>
-            /// Every path is currently served by a new FileFile. Interfaces registered in ext are
-            /// consulted only by FolderList on "/". A null path still gets a FileFile after its
-            /// stack trace is logged.
+            /// A path is served by the first interface registered in ext whose Competentie accepts
+            /// it, else by a new FileFile. A null path still gets a FileFile after its stack trace
+            /// is logged.
             /// </summary>
             private FileInterface FileManager(string path)
             {
                 if(path == null)
                       Console.WriteLine("StackTrace: '{0}'", Environment.StackTrace);
-                    return new FileFile();
+                else
+                    foreach (FileInterface fi in ext)
+                        if (fi.Competentie(path))
+                            return fi;
+                return new FileFile();
             }
             /// <summary>
             /// Returns true when it wrote the file and false when the content already matched. Trim
@@ -294,21 +298,21 @@ namespace Pelmevel.Base
                             IT.SetPercent(i, v.Size());
                     }
                     // The folder list is taken only after the files are gone, and it comes out
-                    // parent before child. That order can leave a parent in place while it still
-                    // holds a subfolder, and such a parent ends up in the error list.
+                    // parent before child, so it is walked from the end: each child goes before
+                    // its parent.
                     v = this.GetTree(mac, IT, path, true, false, null, null);
                     if(!v.noFault())
 			      return new InfoRet(VFS.ClassName, "TreeKill", v);
                     
 
-                    for (int i = 0; i < v.Size(); i++)
+                    for (int i = v.Size() - 1; i >= 0; i--)
                     {
                             if (!this.FileKill(mac, v.Get(i)).noFault())
                             {
                                     ret = false;
                                     errors.Add(v.Get(i));
                             }
-                            IT.SetPercent(i, v.Size());
+                            IT.SetPercent(v.Size() - i, v.Size());
                     }
 
                     if (ret)
@@ -358,9 +362,7 @@ namespace Pelmevel.Base
 								v.Add("HKEY_USERS");
                             }
 				
-                            // The byte counter limits this loop to fewer than 256 external
-                            // interfaces. At 256 or more it wraps and never ends.
-                            for (byte i = 0; i < ext.Count; i++)
+                            for (int i = 0; i < ext.Count; i++)
                             {
                                     v.Add(ext[i].FolderList(mac, IT, path, folders, files));
                             }

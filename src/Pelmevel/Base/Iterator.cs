@@ -1,0 +1,10 @@
+namespace Pelmevel.Base
+{
+    public class Iterator
+    {
+    }
+
+    public class IteratorSimple
+    {
+    }
+}

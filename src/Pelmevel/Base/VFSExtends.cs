@@ -1,0 +1,12 @@
+namespace Pelmevel.Base
+{
+    public class VFSExtends
+    {
+        private VFS vfs;
+
+        public VFSExtends(VFS vfs)
+        {
+            this.vfs = vfs;
+        }
+    }
+}

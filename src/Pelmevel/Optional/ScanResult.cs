@@ -1,0 +1,8 @@
+namespace Pelmevel.Optional
+{
+    public class ScanResult
+    {
+        public bool isVirus;
+        public string location;
+    }
+}
