@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Tests
@@ -129,6 +130,7 @@ namespace Tests
                 vfs.FileKill(mac, path);
                 Assert.True(p.WaitForExit(5000));
             }
+            Assert.False(vfs.FileExist(mac, "process./no/such/program").retVar);
         }
 
         [Fact]
@@ -136,6 +138,9 @@ namespace Tests
         {
             FileTask task = new FileTask();
             Assert.Equal("hello", task.Execute(mac, "echo", "hello", null).retVar);
+            Task<InfoRetString> cat = Task.Run(() => task.Execute(mac, "cat", "", new[] { "one", "two" }));
+            Assert.True(cat.Wait(10000));
+            Assert.Equal("one\ntwo", cat.Result.retVar);
 
             using (Process p = Process.Start("sleep", "30"))
             {

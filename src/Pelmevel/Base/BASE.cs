@@ -60,8 +60,8 @@ namespace Pelmevel.Base
             /// <summary>
             /// Returns true when it wrote the file and false when the content already matched. Trim
             /// on both sides means that leading or trailing whitespace alone never causes a
-            /// rewrite. The stored text is read through FileGet, which turns CRLF into LF, so the
-            /// comparison is against the LF-normalised content.
+            /// rewrite. The stored text is read through FileGet, which turns CRLF into LF, so value
+            /// is LF-normalised too before the comparison.
             /// </summary>
             public InfoRetBool FileSetIfIsDIfferent(MAC mac, string path, string value)
             {
@@ -75,7 +75,7 @@ namespace Pelmevel.Base
                                     InfoRetString r2 = FileGet(mac, path);
                                     if (r2.noFault())
                                     {
-                                            if (r2.retVar.Trim().CompareTo(value.Trim()) == 0)
+                                            if (r2.retVar.Trim().CompareTo(value.Replace("\r\n", "\n").Trim()) == 0)
                                                     return new InfoRetBool(false);
                                             		InfoRet r3 = FileSet(mac, path, value);
                                             		if (r3.noFault())

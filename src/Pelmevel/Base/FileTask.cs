@@ -40,6 +40,10 @@ namespace Pelmevel.Base
 
         static extern int ResumeThread(IntPtr hThread);
 
+        [DllImport("kernel32.dll")]
+
+        static extern bool CloseHandle(IntPtr hObject);
+
         public FileTask()
         {
         }
@@ -67,7 +71,7 @@ namespace Pelmevel.Base
 
                             if (pOpenThreadWrapper == IntPtr.Zero)
                             {
-                                break;
+                                continue;
                             }
 
                             if (pause)
@@ -75,6 +79,7 @@ namespace Pelmevel.Base
                             else
                                 ResumeThread(pOpenThreadWrapper);
 
+                            CloseHandle(pOpenThreadWrapper);
                             pT.Dispose();
                         }
                     }
@@ -130,6 +135,7 @@ namespace Pelmevel.Base
             {
 
                 Console.WriteLine(e.Message);
+                return new InfoRetString(ClassName, "SanitizeProcessPath", e.Message, false);
             }
 
             return new InfoRetString( s);
@@ -174,7 +180,7 @@ namespace Pelmevel.Base
                                 int posB = line.IndexOf(".jar");
                                     if (posA != -1 && posB != -1)
                                     {
-                                        filePath = filePath.Substring(posA + 5, posB - posA - 5);
+                                        filePath = line.Substring(posA + 5, posB - posA - 5);
                                     }
                             }
 
@@ -207,6 +213,7 @@ namespace Pelmevel.Base
                         using (Process pr = System.Diagnostics.Process.GetProcessById(lid[ix]))
                         {
                             pr.Kill();
+                            pr.WaitForExit(5000);
                         }
                     }
                     catch (Exception e)
@@ -289,11 +296,13 @@ namespace Pelmevel.Base
                         if (s.Length > 4 && s[5] == ':') s = s.Substring(4);
                         als.Add(s);
                     }
-
-                    processlist[ix].Dispose();
                 }
                 catch (Exception e)
                 {
+                }
+                finally
+                {
+                    processlist[ix].Dispose();
                 }
             }
             IT.SetEnd();
@@ -432,7 +441,7 @@ namespace Pelmevel.Base
                 if (!FileExist(mac, lid[ix]).retVar)
                     return new InfoRetBool(false);
 
-            return new InfoRetBool(true);
+            return new InfoRetBool(lid.Length > 0);
         }
 
         //return StartTime.ToFileTime()
@@ -531,15 +540,15 @@ namespace Pelmevel.Base
 
                     using (Process p = Process.Start(startInfo))
                     {
-                        lre = p.StandardOutput.ReadToEnd().Trim();
                         if (input != null)
                         {
                             for (int i = 0; i < input.Length; i++)
                             {
                                 p.StandardInput.WriteLine(input[i]);
-                                p.StandardOutput.ReadToEnd();
                             }
+                            p.StandardInput.Close();
                         }
+                        lre = p.StandardOutput.ReadToEnd().Trim();
                         if (lre.Trim().Length == 0)
                             lre = p.StandardError.ReadToEnd().Trim();
                     }
