@@ -60,12 +60,10 @@ namespace MultiAntivirus
         /// </summary>
         private Boolean isUsedInternalGui()
         {
-            Boolean ret;
             lock (locker)
             {
-                ret = MultiAntivirusIntegration.UseIntegrateGuiAlarm;
+                return MultiAntivirusIntegration.UseIntegrateGuiAlarm;
             }
-            return ret;
         }
 
         public void Start()

@@ -233,8 +233,7 @@ namespace Pelmevel.Base
             /// </summary>
             private bool isSameFS(string path, string s)
             {
-                    bool r;
-                    r = true;
+                    bool r = true;
                     int ipath = path.IndexOf(':');
                     int is_ = s.IndexOf(':');
                     if (ipath != -1 && is_ != -1 && ipath != 1 && is_ != 1)
@@ -477,8 +476,7 @@ namespace Pelmevel.Base
                     if (!path.EndsWith("/"))
                             path = path + "/";
 
-                    ArrayString v = new ArrayString();
-                    v = this.GetTreeOnlyFiles(mac, IT, path);
+                    ArrayString v = this.GetTreeOnlyFiles(mac, IT, path);
                     IT.SetOperationName("Space calculation: " + path);
                     long j = 0;
                     for (int i = 0; i < v.Size(); i++)

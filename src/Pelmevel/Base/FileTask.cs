@@ -314,17 +314,13 @@ namespace Pelmevel.Base
         {
             try
             {
-                string FileName;
-
                 int[] l = GetIdAndRemovePrefix(path);
                 if (l.Length > 0)
                 {
                     using (Process pr = System.Diagnostics.Process.GetProcessById(l[0]))
                     {
-                        FileName = pr.MainModule.FileName;
+                        return pr.MainModule.FileName;
                     }
-
-                    return FileName;
                 }
             }
             catch (Exception e)
@@ -377,8 +373,7 @@ namespace Pelmevel.Base
                 {
                     using (Process pr = System.Diagnostics.Process.GetProcessById(l[0]))
                     {
-                        int priority = pr.BasePriority;
-                        return priority.ToString();
+                        return pr.BasePriority.ToString();
                     }
                 }
             }
@@ -449,13 +444,10 @@ namespace Pelmevel.Base
         {
             try
             {
-                long date;
                 using (Process pr = System.Diagnostics.Process.GetProcessById(GetIdAndRemovePrefix(path)[0]))
                 {
-                    date = pr.StartTime.ToFileTime();
+                    return new InfoRetLong(pr.StartTime.ToFileTime());
                 }
-
-                return new InfoRetLong(date);
             }
             catch (Exception e)
             {
