@@ -24,11 +24,11 @@ namespace MultiAntivirus
         /// Writes the shared static flag, so it also changes alerts for instances that already
         /// exist.
         /// </summary>
-        public MultiAntivirusIntegration(Boolean fUseUntegrateAlarmGui)
+        public MultiAntivirusIntegration(Boolean fUseIntegrateGuiAlarm)
         {
             lock (locker)
             {
-                MultiAntivirusIntegration.UseIntegrateGuiAlarm = fUseUntegrateAlarmGui;
+                MultiAntivirusIntegration.UseIntegrateGuiAlarm = fUseIntegrateGuiAlarm;
             }
         }
 

@@ -471,7 +471,7 @@ namespace Pelmevel.Base
                 path = path.ToLower();
 
                 Process[] prs = Process.GetProcesses();
-                List<int> lre = new List<int>();
+                List<int> matches = new List<int>();
 
                 for (int ix = 0; ix < prs.Length; ix++)
                 {
@@ -479,7 +479,7 @@ namespace Pelmevel.Base
                     {
                         string s = prs[ix].MainModule.FileName;
                         if (path == s.ToLower())
-                            lre.Add(prs[ix].Id);
+                            matches.Add(prs[ix].Id);
                     }
                     catch (Exception e)
                     {
@@ -489,7 +489,7 @@ namespace Pelmevel.Base
                 }
 
 
-                return lre.ToArray();
+                return matches.ToArray();
             }
         }
 
@@ -517,7 +517,7 @@ namespace Pelmevel.Base
             {
                 path = path.Replace('/', System.IO.Path.DirectorySeparatorChar);
 
-                string lre = string.Empty;
+                string output = string.Empty;
                 try
                 {
                     ProcessStartInfo startInfo = new ProcessStartInfo(path);
@@ -540,12 +540,12 @@ namespace Pelmevel.Base
                             }
                             p.StandardInput.Close();
                         }
-                        lre = p.StandardOutput.ReadToEnd().Trim();
-                        if (lre.Trim().Length == 0)
-                            lre = p.StandardError.ReadToEnd().Trim();
+                        output = p.StandardOutput.ReadToEnd().Trim();
+                        if (output.Trim().Length == 0)
+                            output = p.StandardError.ReadToEnd().Trim();
                     }
 
-                    return new InfoRetString(lre);
+                    return new InfoRetString(output);
                 }
                 catch (Exception e)
                 {
