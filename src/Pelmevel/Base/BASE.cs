@@ -483,7 +483,7 @@ namespace Pelmevel.Base
                     {
                             InfoRetLong r1 = FileSize(mac, v.Get(i));
                             if (r1.noFault())
-                                    j += FileSize(mac, v.Get(i)).retVar;
+                                    j += r1.retVar;
                             else return new InfoRetLong(VFS.ClassName, "TreeSpace", r1);
 
                     }

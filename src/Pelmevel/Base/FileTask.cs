@@ -541,7 +541,7 @@ namespace Pelmevel.Base
                             p.StandardInput.Close();
                         }
                         output = p.StandardOutput.ReadToEnd().Trim();
-                        if (output.Trim().Length == 0)
+                        if (output.Length == 0)
                             output = p.StandardError.ReadToEnd().Trim();
                     }
 
